@@ -7,8 +7,8 @@ using UnityEngine.UI;
 
 public static class Scenes
 {
-    public static GameObject[] zombies;
-    public static GameObject person;
+    static GameObject[] zombies;
+    static GameObject person;
     public static gameManage manage;
     public static create spawner;
     public static btnLock recoverLock, addZombieLock;
