@@ -107,10 +107,8 @@ public static class Host
         }
     }
 
-    static List<Behaviour> Live(bool started)
-    {
-        return objects.Where(go => go.activeInHierarchy).SelectMany(go => go.components).OfType<Behaviour>().Where(b => b.started == started && b.enabled).ToList();
-    }
+    static IEnumerable<T> Active<T>() => objects.Where(go => go.activeInHierarchy).SelectMany(go => go.components).OfType<T>();
+    static List<Behaviour> Live(bool started) => Active<Behaviour>().Where(b => b.started == started && b.enabled).ToList();
     // Start runs once, before the first FixedUpdate or Update, never inside Instantiate.
     static void StartPending()
     {
@@ -154,7 +152,7 @@ public static class Host
     static void Triggers()
     {
         StartPending();
-        List<SphereCollider> spheres = objects.Where(go => go.activeInHierarchy).SelectMany(go => go.components).OfType<SphereCollider>().Where(s => s.enabled).ToList();
+        List<SphereCollider> spheres = Active<SphereCollider>().Where(s => s.enabled).ToList();
         HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
         for (int i = 0; i < spheres.Count; i++)
         {
