@@ -18,6 +18,7 @@ public class HPshow : MonoBehaviour
     public Texture2D blood_green;
     public Texture2D blood_black;
     private bool bloodPlayDO;
+    int bloodPlayCount;
     // Start is called before the first frame update
     void Start()
     {
@@ -48,8 +49,14 @@ public class HPshow : MonoBehaviour
     }
     IEnumerator waitBloodPlay()
     {
+        bloodPlayCount++;
         yield return new WaitForSeconds(3);
-        bloodPlayDO = false;
+        // Only the timer of the latest hit or recover hides the bar.
+        bloodPlayCount--;
+        if (bloodPlayCount == 0)
+        {
+            bloodPlayDO = false;
+        }
     }
     public void recover()
     {

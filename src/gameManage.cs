@@ -208,7 +208,8 @@ public class gameManage : MonoBehaviour
             enemyPoints[i].SetActive(true);
         }
         playerScript.begin();
-        // Update pairs otherPlayer[i] with showui[i] and reads its enemy component.
+        // Update pairs otherPlayer[i] with showui[i] and reads its enemy component. The tag search
+        // may return rivals in any order, so showui is put in the same order.
         gos = GameObject.FindGameObjectsWithTag("Player");
         foreach (GameObject go in gos)
         {
@@ -216,13 +217,15 @@ public class gameManage : MonoBehaviour
             {
                 continue;
             }
+            showui[otherPlayer.Count] = go.GetComponent<enemy>().showUI;
             otherPlayer.Add(go);
         }
         enemyCountTemp = enemyCountLevel[levelTempEnemyCount];
     }
     public void btnRestart()
     {
-        // Static counters survive a scene load, so they are zeroed for the new run.
+        // Static counters and timeScale survive a scene load, so they are reset for the new run.
+        Time.timeScale = 1;
         NativeClass.HideBanner(BannerLocation.HomeBanner);
         SceneManager.LoadScene("game");
         create.peopleNum = 0;

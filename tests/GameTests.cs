@@ -206,11 +206,12 @@ public class GameTests
         Assert.True(Time.time > paused + 0.9f);
 
         NativeClass.ShowBanner(BannerLocation.HomeBanner);
+        gm.btnPause();
         gm.btnRestart();
         Host.Run(0.2f);
         Assert.False(gm);
         Assert.Empty(NativeClass.Showing);
-        Assert.Equal(1, player.zombieCountTemp);
+        Assert.Equal((1, 1), (Time.timeScale, player.zombieCountTemp));
         Assert.Equal(GameObject.FindGameObjectsWithTag("people").Length, create.peopleNum);
 
         Scenes.manage.btnPause();
