@@ -7,7 +7,7 @@ using UnityEngine.UI;
 
 public class zombie : MonoBehaviour {
     public int zombieNum;
-    public ControllerPetZoo cpz;
+    public NavMeshAgent cpz;
     public Animator ani;
     public Transform target;
     public float HP;

@@ -48,7 +48,7 @@ public class GameTests
     {
         Added(gm);
         zombie foe = Horde(Rival(gm, 0).transform)[0];
-        Mine().cpz.agent.speed = foe.cpz.agent.speed = 0;
+        Mine().cpz.speed = foe.cpz.speed = 0;
         foe.transform.position = Mine().transform.position;
         for (int i = 0; i < 600 && !foe.dieDO; i++)
         {
@@ -132,7 +132,7 @@ public class GameTests
         // Zombies of one horde leave each other alone.
         zombie added = Horde(gm.playerTar).First(z => z != Mine());
         float hp = HP(added);
-        added.cpz.agent.speed = 0;
+        added.cpz.speed = 0;
         added.transform.position = Mine().transform.position;
         Host.Run(2);
         Assert.Equal(hp, HP(added));
