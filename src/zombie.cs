@@ -145,7 +145,7 @@ public class zombie : MonoBehaviour {
             dieDO = true;
             gameObject.GetComponent<atk>().unAtk = true;
             gameObject.GetComponent<Collider>().enabled = false;
-            if (targetObj.name == "PlayerTarget")
+            if (targetObj.name == PlayerTarget)
             {
 
                 Instantiate(Resources.Load("FX/FX_getCoin") as GameObject, transform.position, Quaternion.identity);
@@ -153,7 +153,7 @@ public class zombie : MonoBehaviour {
                 GameObject.FindGameObjectWithTag("gameManage").GetComponent<gameManage>().coinAdd();
                 GameObject.FindGameObjectWithTag("gameManage").GetComponent<gameManage>().NumAdd();
             }
-            if (target.name == "PlayerTarget")
+            if (target.name == PlayerTarget)
             {
                 target.gameObject.GetComponent<player>().zombieDown();
             }
@@ -229,7 +229,7 @@ public class zombie : MonoBehaviour {
         recoverDO = false;
         gameObject.GetComponent<atk>().unAtk = false;
         Destroy(zhishiObj);
-        if (target.name == "PlayerTarget")
+        if (target.name == PlayerTarget)
         {
             body.material.mainTexture = target.gameObject.GetComponent<player>().zombieColor;
             target.gameObject.GetComponent<player>().zombieAdd();
