@@ -45,12 +45,12 @@ public static class Scenes
     static GameObject Zombie(int i)
     {
         GameObject go = new GameObject("zombie" + i, typeof(SphereCollider), typeof(zombie), typeof(HPshow), typeof(atk), typeof(NavMeshAgent), typeof(Animator)) { tag = "zombie" };
-        go.GetComponent<NavMeshAgent>().speed = 6;
         zombie z = go.GetComponent<zombie>();
         z.zombieNum = i;
         z.HP = 100 + 20 * i;
         z.atkCount = 20 + 5 * i;
         z.cpz = go.GetComponent<NavMeshAgent>();
+        z.cpz.speed = 6;
         z.ani = go.GetComponent<Animator>();
         z.body = Child(go, "body", typeof(SkinnedMeshRenderer)).GetComponent<SkinnedMeshRenderer>();
         z.body.material = new Material();
